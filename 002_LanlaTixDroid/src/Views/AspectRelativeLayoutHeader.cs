@@ -1,0 +1,45 @@
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using System;
+
+namespace LanlaTix.Droid.Views
+{
+    /// <summary>
+    /// Same 16:9 sizing as AspectRelativeLayout, without margins or conversion to
+    /// density-independent units.
+    /// </summary>
+    public class AspectRelativeLayoutHeader : RelativeLayout
+    {
+        public AspectRelativeLayoutHeader(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AspectRelativeLayoutHeader(Context context) : base(context)
+        {
+        }
+
+        protected AspectRelativeLayoutHeader(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            int width = MeasureSpec.GetSize(widthMeasureSpec);
+
+            int w = width;
+            // For example, a width of 720 gives a height of 405.
+            int h = (int)Math.Round(width * (9.0f / 16.0f));
+
+            SetMeasuredDimension(w, h);
+
+            // New parameters are set on each measure pass and assume the parent is a LinearLayout.
+            this.LayoutParameters = new LinearLayout.LayoutParams(w, h);
+
+            base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+        }
+        
+    }
+}
