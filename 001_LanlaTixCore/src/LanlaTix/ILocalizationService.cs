@@ -1,0 +1,7 @@
+namespace LanlaTix
+{
+    public interface ILocalizationService
+    {
+        string Get(EnumStrings key);
+    }
+}

@@ -1,0 +1,9 @@
+using System.Net.Http;
+
+namespace LanlaTix.Core.Services.Contracts
+{
+    public interface IHttpHandlerFactory
+    {
+        HttpClientHandler CreateHandler();
+    }
+}

@@ -1,0 +1,7 @@
+namespace LanlaTix.Core.Services.Contracts
+{
+    public interface IWebViewService
+    {
+        void Open(string url);
+    }
+}
