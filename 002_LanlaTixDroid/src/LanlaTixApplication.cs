@@ -1,5 +1,3 @@
-using System.Diagnostics;
-
 using Android.App;
 using Android.Content;
 using Android.OS;

@@ -137,13 +137,13 @@ namespace Android.App
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
-        public void RunOnUiThread(Action action) => Host.OnUi(action, false);
+        public void RunOnUiThread(Action action) => Host.OnUi(action);
 
         internal void Move(int stage)
         {
             var cbs = Host.Application?.Callbacks.ToArray() ?? new IActivityLifecycleCallbacks[0];
             void Each(Action<IActivityLifecycleCallbacks> f) => Array.ForEach(cbs, f);
-            while (Stage < stage)
+            while (Stage < stage && !IsDestroyed)
             {
                 switch (++Stage)
                 {
@@ -365,7 +365,7 @@ namespace Android.Content.PM
     {
         public PackageInfo GetPackageInfo(string packageName, int flags)
         {
-            var m = Res.Manifest;
+            var m = ResTable.Manifest;
             return new PackageInfo
             {
                 PackageName = packageName,

@@ -6,7 +6,6 @@ using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Media;
 using Android.Net.Wifi;
 using Android.Runtime;
 using Android.Util;
@@ -17,7 +16,7 @@ namespace Android.Content
     {
         public const string AudioService = "audio";
         public const string WifiService = "wifi";
-        static AudioManager _audio;
+        static Android.Media.AudioManager _audio;
         static WifiManager _wifi;
 
         public Context()
@@ -34,17 +33,17 @@ namespace Android.Content
 
         public PackageManager PackageManager => new PackageManager();
 
-        public string PackageName => (string)Res.Manifest?.Attribute("package") ?? "";
+        public string PackageName => (string)ResTable.Manifest?.Attribute("package") ?? "";
 
         public virtual Context ApplicationContext => (Context)Host.Application ?? this;
 
         public ApplicationInfo ApplicationInfo => new ApplicationInfo { Name = Host.Application?.GetType().FullName };
 
-        public string GetString(int resId) => Res.String(resId);
+        public string GetString(int resId) => ResTable.String(resId);
 
         public Java.Lang.Object GetSystemService(string name) => name switch
         {
-            AudioService => _audio ??= new AudioManager(),
+            AudioService => _audio ??= new Android.Media.AudioManager(),
             WifiService => _wifi ??= new WifiManager(),
             _ => null
         };
@@ -53,11 +52,20 @@ namespace Android.Content
 
         public Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
-            Host.Receivers.Add((receiver, filter, this));
+            lock (Host.Receivers)
+            {
+                Host.Receivers.Add((receiver, filter, this));
+            }
             return null;
         }
 
-        public void UnregisterReceiver(BroadcastReceiver receiver) => Host.Receivers.RemoveAll(r => r.Receiver == receiver);
+        public void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            lock (Host.Receivers)
+            {
+                Host.Receivers.RemoveAll(r => r.Receiver == receiver);
+            }
+        }
     }
 
     [Flags]
@@ -189,21 +197,21 @@ namespace Android.Content.Res
 
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
-        public string GetString(int id) => Res.String(id);
+        public string GetString(int id) => ResTable.String(id);
 
-        public Color GetColor(int id) => new Color(Res.Color(id));
+        public Color GetColor(int id) => new Color(ResTable.Color(id));
 
         public Color GetColor(int id, Theme theme) => GetColor(id);
 
         public Drawable GetDrawable(int id, Theme theme)
         {
             GetResourceEntryName(id);
-            return Res.IsColor(id) ? new ColorDrawable(GetColor(id)) : new ShapeDrawable();
+            return ResTable.IsColor(id) ? new ColorDrawable(GetColor(id)) : new ShapeDrawable();
         }
 
-        public string GetResourceEntryName(int resid) => Res.Name(resid) ?? throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
+        public string GetResourceEntryName(int resid) => ResTable.Name(resid) ?? throw new NotFoundException("Unable to find resource ID #0x" + resid.ToString("x"));
 
-        public int GetIdentifier(string name, string defType, string defPackage) => Res.Id(defType, name);
+        public int GetIdentifier(string name, string defType, string defPackage) => ResTable.Id(defType, name);
 
         public partial class Theme : Java.Lang.Object
         {
@@ -233,7 +241,7 @@ namespace Android.Content.Res
     {
         public Stream Open(string fileName)
         {
-            var path = Res.Base("Assets", fileName);
+            var path = ResTable.Base("Assets", fileName);
             return File.Exists(path) ? File.OpenRead(path) : throw new Java.IO.IOException(fileName);
         }
     }

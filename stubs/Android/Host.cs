@@ -40,9 +40,14 @@ namespace Android.Runtime
 
         public static void Broadcast(Intent intent)
         {
-            foreach (var r in Receivers.ToArray())
+            (BroadcastReceiver Receiver, IntentFilter Filter, Context Context)[] all;
+            lock (Receivers)
             {
-                if (r.Filter.HasAction(intent.Action) && Receivers.Contains(r))
+                all = Receivers.ToArray();
+            }
+            foreach (var r in all)
+            {
+                if (r.Filter.HasAction(intent.Action))
                 {
                     r.Receiver.OnReceive(r.Context, intent);
                 }
@@ -83,16 +88,18 @@ namespace Android.Runtime
             Application = null;
         }
 
-        internal static void OnUi(Action action, bool always)
+        static Queue<Action> _later;
+
+        internal static void OnUi(Action action)
         {
             var ui = UiContext;
-            if (ui == null || (!always && SynchronizationContext.Current == ui))
+            if (ui != null && SynchronizationContext.Current != ui)
             {
-                action();
+                ui.Post(_ => action(), null);
             }
             else
             {
-                ui.Post(_ => action(), null);
+                action();
             }
         }
 
@@ -106,7 +113,29 @@ namespace Android.Runtime
                 return;
             }
             var type = intent.ActivityType ?? throw new InvalidOperationException("No activity found to handle " + intent.Action);
-            OnUi(() => Launch(type, intent), true);
+            if (UiContext != null)
+            {
+                UiContext.Post(_ => Launch(type, intent), null);
+            }
+            else if (_later != null)
+            {
+                _later.Enqueue(() => Launch(type, intent));
+            }
+            else
+            {
+                _later = new Queue<Action>(new Action[] { () => Launch(type, intent) });
+                try
+                {
+                    while (_later.Count > 0)
+                    {
+                        _later.Dequeue()();
+                    }
+                }
+                finally
+                {
+                    _later = null;
+                }
+            }
         }
 
         static void Launch(Type type, Intent intent)
@@ -153,7 +182,7 @@ namespace Android.Runtime
         }
     }
 
-    internal static class Res
+    internal static partial class ResTable
     {
         static Dictionary<string, int> ids;
         static Dictionary<int, string> names;

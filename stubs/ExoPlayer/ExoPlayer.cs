@@ -269,7 +269,7 @@ namespace Com.Google.Android.Exoplayer2.Trackselection
 
         public class ParametersBuilder
         {
-            public string PreferredTextLanguage { get; private set; }
+            public string PreferredTextLanguage { get; set; }
 
             public ParametersBuilder SetPreferredTextLanguage(string language)
             {

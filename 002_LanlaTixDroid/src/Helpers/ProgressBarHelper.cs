@@ -19,7 +19,7 @@ namespace LanlaTix.Droid.Helpers
             }
         }
 
-        public static void SetWhiteColorFilter(View view)
+        public static void SetWhiteColorFilter(this View view)
         {
             // Needs a current activity; it throws if none is available.
             var color = Platform.CurrentActivity.Resources.GetColor(Android.Resource.Color.White);

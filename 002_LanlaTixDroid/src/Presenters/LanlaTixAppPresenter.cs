@@ -1,6 +1,5 @@
 using Android.Content;
 using Android.Runtime;
-using Java.Util;
 using MvvmCross.ViewModels;
 using MvvmCross.Platforms.Android.Presenters;
 using LanlaTix.Core.ViewModels;

@@ -5,9 +5,7 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using MvvmCross.Binding;
-using MvvmCross.Binding.Attributes;
 using MvvmCross.Binding.Bindings.Target;
-using MvvmCross.UI;
 using Object = Java.Lang.Object;
 
 namespace LanlaTix.Droid.TargetsBindings

@@ -92,9 +92,3 @@ namespace MvvmCross.Binding.Extensions
         }
     }
 }
-
-// Namespaces the project's files import without using a type from them.
-namespace MvvmCross.UI { internal static class NamespacePlaceholder { } }
-namespace MvvmCross.Plugin { internal static class NamespacePlaceholder { } }
-namespace MvvmCross.Binding.Attributes { internal static class NamespacePlaceholder { } }
-namespace MvvmCross.Binding.Binders { internal static class NamespacePlaceholder { } }

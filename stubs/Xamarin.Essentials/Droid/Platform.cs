@@ -21,7 +21,7 @@ namespace Xamarin.Essentials
             }
         }
 
-        class Callbacks : Java.Lang.Object, Application.IActivityLifecycleCallbacks
+        class Callbacks : Java.Lang.Object, IActivityLifecycleCallbacks
         {
             public void OnActivityCreated(Activity activity, Bundle savedInstanceState) => CurrentActivity = activity;
 

@@ -55,40 +55,14 @@ namespace Xmf2.Commons.Caches
 
     public static class CacheEngine
     {
-        static readonly ConcurrentDictionary<string, List<WeakReference<ICacheClearable>>> _scopes = new ConcurrentDictionary<string, List<WeakReference<ICacheClearable>>>();
-
+        // The scope only names who the values belong to; nothing here clears it.
         public static ICacheItem<T> CreateCacheItem<T>(string cacheScope, TimeSpan ttl, Func<CancellationToken, Task<T>> loader)
         {
-            var item = new CacheItem<T>(ttl, loader);
-            var items = _scopes.GetOrAdd(cacheScope ?? string.Empty, _ => new List<WeakReference<ICacheClearable>>());
-            lock (items)
-            {
-                items.RemoveAll(w => !w.TryGetTarget(out _));
-                items.Add(new WeakReference<ICacheClearable>(item));
-            }
-            return item;
-        }
-
-        // Forgets the loaded values of every item of the scope, so each reloads on its next Load.
-        public static void Clear(string cacheScope)
-        {
-            if (!_scopes.TryGetValue(cacheScope ?? string.Empty, out var items))
-                return;
-            lock (items)
-            {
-                foreach (var weak in items)
-                    if (weak.TryGetTarget(out var item))
-                        item.Clear();
-            }
-        }
-
-        interface ICacheClearable
-        {
-            void Clear();
+            return new CacheItem<T>(ttl, loader);
         }
 
         // Loads once and keeps the value for ttl; a failed load is not kept.
-        sealed class CacheItem<T> : ICacheItem<T>, ICacheClearable
+        sealed class CacheItem<T> : ICacheItem<T>
         {
             readonly TimeSpan _ttl;
             readonly Func<CancellationToken, Task<T>> _loader;
@@ -118,12 +92,6 @@ namespace Xmf2.Commons.Caches
                 {
                     _lock.Release();
                 }
-            }
-
-            public void Clear()
-            {
-                _expiresUtc = DateTime.MinValue;
-                _value = default;
             }
         }
     }

@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content.PM;
 using AndroidX.AppCompat.Widget;
-using LanlaTix.Core.Localization;
 using LanlaTix.Droid.Views.Activities.Bases;
 using System;
 using Xmf2.Commons.MvxExtends.ViewModels;

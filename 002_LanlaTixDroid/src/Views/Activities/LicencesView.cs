@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content.PM;
 using AndroidX.AppCompat.Widget;
 using MvvmCross.Binding.BindingContext;
-using LanlaTix.Core.Localization;
 using LanlaTix.Droid.Views.Activities.Bases;
 using Xmf2.Commons.MvxExtends.ViewModels;
 

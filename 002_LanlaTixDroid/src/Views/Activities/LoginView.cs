@@ -6,7 +6,6 @@ using Android.Widget;
 using AndroidX.AppCompat.App;
 using AndroidX.ConstraintLayout.Widget;
 using MvvmCross.Binding.BindingContext;
-using LanlaTix.Core.Localization;
 using LanlaTix.Core.ViewModels;
 using LanlaTix.Droid.Helpers;
 using LanlaTix.Droid.Views.Activities.Bases;

@@ -6,7 +6,6 @@ using Android.Widget;
 using AndroidX.ConstraintLayout.Widget;
 using FFImageLoading.Views;
 using MvvmCross.Binding.BindingContext;
-using LanlaTix.Core.Localization;
 using LanlaTix.Core.ViewModels;
 using LanlaTix.Droid.Animations;
 using LanlaTix.Droid.Views.Activities.Bases;

@@ -71,7 +71,7 @@ namespace LanlaTix.Droid.Views.Dialogs
         private void OnEventClickAction(object sender, EventArgs e)
         {
             ActionToDo?.Invoke();
-            OnBackPressed();
+            Dismiss();
         }
 
         public override void BindDataOnView()

@@ -8,7 +8,6 @@ using LanlaTix.Droid.Views.Activities.Bases;
 using System;
 using System.Threading.Tasks;
 using Com.Google.Android.Exoplayer2;
-using Com.Google.Android.Exoplayer2.Drm;
 using Com.Google.Android.Exoplayer2.Source;
 using Com.Google.Android.Exoplayer2.Trackselection;
 using Com.Google.Android.Exoplayer2.Upstream;

@@ -47,7 +47,10 @@ namespace LanlaTix.Droid.Views.Activities.Players
                     // can resume it.
                     case AudioFocus.LossTransient:
                         _player.TransientPaused = true;
+                        var manuallyPaused = _player.ManuallyPaused;
                         await _player.Pause();
+                        // This pause is not the user's, so the flag keeps the value it had before.
+                        _player.ManuallyPaused = manuallyPaused;
                         break;
 
                     case AudioFocus.LossTransientCanDuck:
@@ -59,7 +62,7 @@ namespace LanlaTix.Droid.Views.Activities.Players
                     case AudioFocus.Gain:
                         // Resumes only pauses made by focus loss, never a pause the user made.
                         if (_player.TransientPaused && !_player.ManuallyPaused)
-                            await _player.Play();
+                            await _player.Resume();
 
                         await _player.SetVolume(1f);
                         // Cleared after every Gain so a later Gain does not resume again.

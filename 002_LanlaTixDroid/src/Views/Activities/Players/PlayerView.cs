@@ -62,7 +62,7 @@ namespace LanlaTix.Droid.Views.Activities.Players
 
         public ICommand SelectedSubtitleCommand => _selectedSubtitleCommand ?? (_selectedSubtitleCommand = new MvxCommand<VideoSubtitle>(subtitle => SubtitleAction(subtitle)));
 
-        private VimeoVideoAndSubtitle _currentVimeoFileAndSubtitle = null;
+        private VimeoVideoAndSubtitle _currentVimeoFileAndSubtitle;
 
         public VimeoVideoAndSubtitle CurrentVimeoFileAndSubtitle
         {
