@@ -22,6 +22,12 @@ namespace Android.Views
         Gone = 8
     }
 
+    public enum SoftInput
+    {
+        StateHidden = 2,
+        StateAlwaysHidden = 3
+    }
+
     public enum FocusSearchDirection
     {
         Up = 33,
@@ -210,6 +216,8 @@ namespace Android.Views
 
         public Color StatusBarColor { get; private set; }
 
+        public SoftInput SoftInputMode { get; private set; }
+
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
 
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
@@ -217,6 +225,8 @@ namespace Android.Views
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 
         public void SetStatusBarColor(Color color) => StatusBarColor = color;
+
+        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
 
         internal void SetContentView(View view)
         {
