@@ -25,26 +25,16 @@ namespace AndroidX.AppCompat.Widget
 {
     public partial class Toolbar : ViewGroup
     {
-        public Toolbar(Context context) : base(context)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public event EventHandler<NavigationClickEventArgs> NavigationClick;
 
-        public void PerformNavigationClick() => NavigationClick?.Invoke(this, new NavigationClickEventArgs(this));
+        public void PerformNavigationClick() => NavigationClick?.Invoke(this, new NavigationClickEventArgs());
 
         public partial class NavigationClickEventArgs : EventArgs
         {
-            public NavigationClickEventArgs(View view)
-            {
-                View = view;
-            }
-
-            public View View { get; }
         }
     }
 }
@@ -53,12 +43,7 @@ namespace AndroidX.RecyclerView.Widget
 {
     public partial class RecyclerView : ViewGroup
     {
-        Adapter _adapter;
         LayoutManager _layout;
-
-        public RecyclerView(Context context) : base(context)
-        {
-        }
 
         public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -74,59 +59,9 @@ namespace AndroidX.RecyclerView.Widget
 
         public void AddItemDecoration(ItemDecoration decor) => ItemDecorations.Add(decor);
 
-        public Adapter GetAdapter() => _adapter;
-
-        public virtual void SetAdapter(Adapter adapter)
-        {
-            if (_adapter != null)
-            {
-                _adapter.Owner = null;
-            }
-            _adapter = adapter;
-            if (adapter != null)
-            {
-                adapter.Owner = this;
-            }
-            Refresh();
-        }
-
-        internal void Refresh()
-        {
-            RemoveAllViews();
-            for (var i = 0; i < (_adapter?.ItemCount ?? 0); i++)
-            {
-                var holder = _adapter.OnCreateViewHolder(this, _adapter.GetItemViewType(i));
-                holder.AdapterPosition = i;
-                _adapter.OnBindViewHolder(holder, i);
-                AddView(holder.ItemView);
-            }
-        }
-
         public abstract partial class ViewHolder : Java.Lang.Object
         {
-            protected ViewHolder(View itemView)
-            {
-                ItemView = itemView;
-            }
-
             public View ItemView { get; }
-
-            public int AdapterPosition { get; internal set; } = -1;
-        }
-
-        public abstract partial class Adapter : Java.Lang.Object
-        {
-            internal RecyclerView Owner;
-
-            public abstract int ItemCount { get; }
-
-            public virtual int GetItemViewType(int position) => 0;
-
-            public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
-
-            public abstract void OnBindViewHolder(ViewHolder holder, int position);
-
-            public void NotifyDataSetChanged() => Owner?.Refresh();
         }
 
         public abstract partial class LayoutManager : Java.Lang.Object
@@ -140,20 +75,12 @@ namespace AndroidX.RecyclerView.Widget
 
     public partial class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
-
-        public LinearLayoutManager(Context context) : this(context, Vertical, false)
-        {
-        }
 
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
-            Orientation = orientation;
             ReverseLayout = reverseLayout;
         }
-
-        public int Orientation { get; set; }
 
         public bool ReverseLayout { get; set; }
     }
@@ -189,10 +116,6 @@ namespace AndroidX.ConstraintLayout.Widget
 {
     public partial class ConstraintLayout : ViewGroup
     {
-        public ConstraintLayout(Context context) : base(context)
-        {
-        }
-
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

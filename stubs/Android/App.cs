@@ -24,26 +24,17 @@ namespace Android.App
 
     public enum TrimMemory
     {
-        UiHidden = 20,
-        Background = 40,
-        Complete = 80
+        UiHidden = 20
     }
 
     public partial class Application : Context
     {
         internal readonly List<IActivityLifecycleCallbacks> Callbacks = new List<IActivityLifecycleCallbacks>();
 
-        public Application()
-        {
-            Host.Application = this;
-        }
-
         public Application(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer)
         {
             Host.Application = this;
         }
-
-        public static Context Context => Host.Application;
 
         public virtual void OnCreate()
         {
@@ -85,8 +76,6 @@ namespace Android.App
 
         public ScreenOrientation RequestedOrientation { get; set; }
 
-        public bool IsFinishing { get; private set; }
-
         public bool IsDestroyed { get; private set; }
 
         public Application Application => Host.Application;
@@ -125,7 +114,6 @@ namespace Android.App
 
         public virtual void Finish()
         {
-            IsFinishing = true;
             Host.Finish(this);
         }
 
@@ -207,8 +195,6 @@ namespace Android.App
 
         public bool Cancelable { get; private set; } = true;
 
-        public bool CanceledOnTouchOutside { get; private set; } = true;
-
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -233,7 +219,6 @@ namespace Android.App
 
         public void SetCanceledOnTouchOutside(bool cancel)
         {
-            CanceledOnTouchOutside = cancel;
             Cancelable |= cancel;
         }
 
@@ -327,11 +312,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        Lollipop = 21,
-        M = 23,
         N = 24,
-        O = 26,
-        P = 28,
         Q = 29
     }
 }
@@ -340,16 +321,12 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
         Sensor = 4
     }
 
     public enum LaunchMode
     {
-        Multiple = 0,
-        SingleTop = 1,
         SingleTask = 2,
         SingleInstance = 3
     }
@@ -368,7 +345,6 @@ namespace Android.Content.PM
             var m = ResTable.Manifest;
             return new PackageInfo
             {
-                PackageName = packageName,
                 VersionName = (string)m?.Attribute(System.Xml.Linq.XName.Get("versionName", "http://schemas.android.com/apk/res/android"))
             };
         }
@@ -376,7 +352,6 @@ namespace Android.Content.PM
 
     public partial class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
         public string VersionName { get; set; }
     }
 

@@ -72,9 +72,7 @@ namespace Android.Content
     public enum ActivityFlags
     {
         ClearTask = 0x8000,
-        ClearTop = 0x4000000,
         NewTask = 0x10000000,
-        SingleTop = 0x20000000,
         NoHistory = 0x40000000
     }
 
@@ -82,10 +80,6 @@ namespace Android.Content
     {
         public const string ActionView = "android.intent.action.VIEW";
         readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
-
-        public Intent()
-        {
-        }
 
         public Intent(string action)
         {
@@ -114,12 +108,6 @@ namespace Android.Content
         public Intent SetFlags(ActivityFlags flags)
         {
             Flags = flags;
-            return this;
-        }
-
-        public Intent AddFlags(ActivityFlags flags)
-        {
-            Flags |= flags;
             return this;
         }
 
@@ -165,8 +153,6 @@ namespace Android.Content
 
     public partial interface IDialogInterface
     {
-        void Cancel();
-        void Dismiss();
     }
 
     public partial interface IDialogInterfaceOnDismissListener
@@ -179,9 +165,7 @@ namespace Android.Content.Res
 {
     public enum Orientation
     {
-        Undefined = 0,
-        Portrait = 1,
-        Landscape = 2
+        Portrait = 1
     }
 
     public partial class Configuration : Java.Lang.Object
@@ -197,11 +181,7 @@ namespace Android.Content.Res
 
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
-        public string GetString(int id) => ResTable.String(id);
-
         public Color GetColor(int id) => new Color(ResTable.Color(id));
-
-        public Color GetColor(int id, Theme theme) => GetColor(id);
 
         public Drawable GetDrawable(int id, Theme theme)
         {
@@ -227,14 +207,7 @@ namespace Android.Content.Res
 
     public partial class ColorStateList : Java.Lang.Object
     {
-        public ColorStateList(int color)
-        {
-            DefaultColor = color;
-        }
-
-        public int DefaultColor { get; }
-
-        public static ColorStateList ValueOf(Color color) => new ColorStateList(color);
+        public static ColorStateList ValueOf(Color color) => new ColorStateList();
     }
 
     public partial class AssetManager : Java.Lang.Object
@@ -269,34 +242,24 @@ namespace Android.Util
     public static partial class Log
     {
         public static int Debug(string tag, string msg) => 0;
-        public static int Info(string tag, string msg) => 0;
-        public static int Warn(string tag, string msg) => 0;
         public static int Error(string tag, string msg) => 0;
         public static int Wtf(string tag, string msg) => 0;
     }
 
     public partial interface IAttributeSet
     {
-        int AttributeCount { get; }
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
         string GetAttributeValue(string namespaceURI, string name);
     }
 
     public enum DisplayMetricsDensity
     {
         Default = 160,
-        High = 240,
-        Xhigh = 320,
         Xxhigh = 480
     }
 
     public partial class DisplayMetrics : Java.Lang.Object
     {
         public DisplayMetricsDensity DensityDpi { get; set; } = DisplayMetricsDensity.Xxhigh;
-        public float Density { get; set; } = 3f;
-        public int WidthPixels { get; set; } = 1080;
-        public int HeightPixels { get; set; } = 1920;
     }
 }
 

@@ -18,25 +18,13 @@ namespace Android.Graphics
             _argb = argb;
         }
 
-        public Color(int r, int g, int b) : this(r, g, b, 255)
-        {
-        }
-
         public Color(int r, int g, int b, int a)
         {
             _argb = (a & 255) << 24 | (r & 255) << 16 | (g & 255) << 8 | (b & 255);
         }
 
-        public byte A => (byte)(_argb >> 24);
-        public byte R => (byte)(_argb >> 16);
-        public byte G => (byte)(_argb >> 8);
-        public byte B => (byte)_argb;
-
         public static Color Transparent => new Color(0);
-        public static Color White => new Color(-1);
         public static Color Black => new Color(unchecked((int)0xff000000));
-
-        public int ToArgb() => _argb;
 
         public static implicit operator int(Color color) => color._argb;
 
@@ -83,8 +71,7 @@ namespace Android.Graphics
     {
         public enum Mode
         {
-            SrcIn = 5,
-            SrcAtop = 9
+            SrcIn = 5
         }
     }
 
@@ -94,8 +81,6 @@ namespace Android.Graphics
         {
             IsBold = bold;
         }
-
-        public static Typeface Default { get; } = new Typeface(false);
 
         public static Typeface DefaultBold { get; } = new Typeface(true);
 
@@ -115,10 +100,6 @@ namespace Android.Graphics.Drawables
         {
         }
 
-        public int? Tint { get; private set; }
-
-        public PorterDuff.Mode? TintMode { get; private set; }
-
         public virtual int Opacity => -3;
 
         public virtual void SetAlpha(int alpha)
@@ -137,19 +118,20 @@ namespace Android.Graphics.Drawables
 
         public virtual Drawable Mutate() => this;
 
-        public virtual void SetTint(int tintColor) => Tint = tintColor;
+        public virtual void SetTint(int tintColor)
+        {
+        }
 
-        public virtual void SetTintMode(PorterDuff.Mode tintMode) => TintMode = tintMode;
+        public virtual void SetTintMode(PorterDuff.Mode tintMode)
+        {
+        }
     }
 
     public partial class ColorDrawable : Drawable
     {
         public ColorDrawable(Color color)
         {
-            Color = color;
         }
-
-        public Color Color { get; set; }
     }
 
     public partial class ShapeDrawable : Drawable
@@ -173,7 +155,6 @@ namespace Android.Animation
 
     public enum ValueAnimatorRepeatMode
     {
-        Restart = 1,
         Reverse = 2
     }
 
@@ -201,7 +182,6 @@ namespace Android.Animation
         {
             void OnAnimationCancel(Animator animation);
             void OnAnimationEnd(Animator animation);
-            void OnAnimationRepeat(Animator animation);
             void OnAnimationStart(Animator animation);
         }
     }
@@ -224,10 +204,6 @@ namespace Android.Animation
         {
         }
 
-        public virtual void OnAnimationRepeat(Animator animation)
-        {
-        }
-
         public virtual void OnAnimationStart(Animator animation)
         {
         }
@@ -243,19 +219,14 @@ namespace Android.Animation
 
         public long StartDelay { get; set; }
 
-        public long Duration { get; private set; } = 300;
-
         public object AnimatedValue { get; private set; }
 
         public event EventHandler<AnimatorUpdateEventArgs> Update;
 
         public static ValueAnimator OfInt(params int[] values) => new ValueAnimator { Values = values.Cast<object>().ToArray() };
 
-        public static ValueAnimator OfFloat(params float[] values) => new ValueAnimator { Values = values.Cast<object>().ToArray() };
-
         public ValueAnimator SetDuration(long duration)
         {
-            Duration = duration;
             return this;
         }
 

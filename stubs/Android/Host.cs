@@ -24,8 +24,6 @@ namespace Android.Runtime
 
         public static IReadOnlyList<Activity> Activities => activities;
 
-        public static IReadOnlyList<Dialog> Dialogs => dialogs;
-
         public static object TopWindow => dialogs.Count > 0 ? dialogs[^1] : activities.LastOrDefault();
 
         public static View TopContent => TopWindow is Dialog d ? d.Window.DecorView : (TopWindow as Activity)?.Window.DecorView;

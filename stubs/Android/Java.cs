@@ -13,12 +13,9 @@ namespace Java.Lang
         {
         }
 
-        public bool IsDisposed { get; private set; }
-
         public void Dispose()
         {
             Dispose(true);
-            IsDisposed = true;
         }
 
         protected virtual void Dispose(bool disposing)
@@ -82,10 +79,6 @@ namespace Java.Net
         public UnknownHostException()
         {
         }
-
-        public UnknownHostException(string message) : base(message)
-        {
-        }
     }
 }
 
@@ -93,9 +86,7 @@ namespace Android.Runtime
 {
     public enum JniHandleOwnership
     {
-        DoNotTransfer = 0,
-        TransferLocalRef = 1,
-        TransferGlobalRef = 2
+        DoNotTransfer = 0
     }
 
     [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]

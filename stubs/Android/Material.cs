@@ -14,8 +14,6 @@ namespace Google.Android.Material.BottomSheet
 {
     public partial class BottomSheetBehavior : Java.Lang.Object
     {
-        public const int StateDragging = 1;
-        public const int StateSettling = 2;
         public const int StateExpanded = 3;
         public const int StateCollapsed = 4;
         public const int StateHidden = 5;
@@ -80,10 +78,6 @@ namespace Google.Android.Material.TextField
 {
     public partial class TextInputEditText : EditText
     {
-        public TextInputEditText(Context context) : base(context)
-        {
-        }
-
         public TextInputEditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

@@ -9,23 +9,16 @@ namespace Android.Media
         LossTransient = -2,
         Loss = -1,
         None = 0,
-        Gain = 1,
-        GainTransient = 2,
-        GainTransientMayDuck = 3
+        Gain = 1
     }
 
     public enum AudioFocusRequest
     {
-        Failed = 0,
-        Granted = 1,
-        Delayed = 2
+        Granted = 1
     }
 
     public enum Stream
     {
-        VoiceCall = 0,
-        System = 1,
-        Ring = 2,
         Music = 3
     }
 
@@ -50,9 +43,7 @@ namespace Android.Net.Wifi
 {
     public enum WifiMode
     {
-        Full = 1,
-        ScanOnly = 2,
-        FullHighPerf = 3
+        Full = 1
     }
 
     public partial class WifiManager : Java.Lang.Object

@@ -24,13 +24,11 @@ namespace Android.Views
 
     public enum SoftInput
     {
-        StateHidden = 2,
         StateAlwaysHidden = 3
     }
 
     public enum FocusSearchDirection
     {
-        Up = 33,
         Down = 130
     }
 
@@ -81,24 +79,14 @@ namespace Android.Views
 
         public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
-        public int MeasuredWidth { get; private set; }
-
-        public int MeasuredHeight { get; private set; }
-
         public event EventHandler Click;
 
-        public event EventHandler LongClick;
+        public event EventHandler LongClick { add { } remove { } }
 
         public bool PerformClick()
         {
             Click?.Invoke(this, EventArgs.Empty);
             return Click != null;
-        }
-
-        public bool PerformLongClick()
-        {
-            LongClick?.Invoke(this, EventArgs.Empty);
-            return LongClick != null;
         }
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
@@ -113,14 +101,10 @@ namespace Android.Views
 
         public virtual View FindViewById(int id) => Id == id ? this : null;
 
-        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
-
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
         {
-            MeasuredWidth = measuredWidth;
-            MeasuredHeight = measuredHeight;
         }
 
         public static partial class MeasureSpec
@@ -176,18 +160,9 @@ namespace Android.Views
 
         public partial class LayoutParams : Java.Lang.Object
         {
-            public const int MatchParent = -1;
-            public const int WrapContent = -2;
-
             public LayoutParams(int width, int height)
             {
-                Width = width;
-                Height = height;
             }
-
-            public int Width { get; set; }
-
-            public int Height { get; set; }
         }
 
         public partial class MarginLayoutParams : LayoutParams
@@ -212,21 +187,21 @@ namespace Android.Views
 
         public View DecorView { get; }
 
-        public WindowManagerFlags Flags { get; private set; }
+        public void AddFlags(WindowManagerFlags flags)
+        {
+        }
 
-        public Color StatusBarColor { get; private set; }
+        public void ClearFlags(WindowManagerFlags flags)
+        {
+        }
 
-        public SoftInput SoftInputMode { get; private set; }
+        public void SetStatusBarColor(Color color)
+        {
+        }
 
-        public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-
-        public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
-
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
-
-        public void SetStatusBarColor(Color color) => StatusBarColor = color;
-
-        public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+        public void SetSoftInputMode(SoftInput mode)
+        {
+        }
 
         internal void SetContentView(View view)
         {
@@ -249,8 +224,6 @@ namespace Android.Views
         public Context Context { get; }
 
         public static LayoutInflater From(Context context) => new LayoutInflater(context);
-
-        public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
         public View Inflate(int resource, ViewGroup root, bool attachToRoot) => Inflate(resource, root, attachToRoot, null);
 
@@ -379,12 +352,6 @@ namespace Android.Views
             {
                 _a = e.Attributes().Where(a => !a.IsNamespaceDeclaration).ToList();
             }
-
-            public int AttributeCount => _a.Count;
-
-            public string GetAttributeName(int index) => _a[index].Name.LocalName;
-
-            public string GetAttributeValue(int index) => _a[index].Value;
 
             public string GetAttributeValue(string namespaceURI, string name) => _a.FirstOrDefault(a => a.Name.LocalName == name && (namespaceURI == null || a.Name.NamespaceName == namespaceURI))?.Value;
         }

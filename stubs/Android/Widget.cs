@@ -19,10 +19,6 @@ namespace Android.Widget
     {
         string _text = "";
 
-        public TextView(Context context) : base(context)
-        {
-        }
-
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -31,16 +27,15 @@ namespace Android.Widget
 
         public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 
-        public event EventHandler<EditorActionEventArgs> EditorAction;
+        public event EventHandler<EditorActionEventArgs> EditorAction { add { } remove { } }
 
         public string Text
         {
             get => _text;
             set
             {
-                var before = _text.Length;
                 _text = value ?? "";
-                TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, _text.Length));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
                 AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs());
             }
         }
@@ -55,27 +50,13 @@ namespace Android.Widget
 
         public void SetTextColor(ColorStateList colors) => TextColors = colors;
 
-        public void OnEditorAction(int actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(actionCode));
-
         public partial class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(int actionId)
-            {
-                ActionId = actionId;
-            }
-
-            public int ActionId { get; }
-
-            public bool Handled { get; set; }
         }
     }
 
     public partial class EditText : TextView
     {
-        public EditText(Context context) : base(context)
-        {
-        }
-
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -83,10 +64,6 @@ namespace Android.Widget
 
     public partial class CheckedTextView : TextView
     {
-        public CheckedTextView(Context context) : base(context)
-        {
-        }
-
         public CheckedTextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -94,10 +71,6 @@ namespace Android.Widget
 
     public partial class Button : TextView
     {
-        public Button(Context context) : base(context)
-        {
-        }
-
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -106,10 +79,6 @@ namespace Android.Widget
     public partial class CompoundButton : Button
     {
         bool _checked;
-
-        public CompoundButton(Context context) : base(context)
-        {
-        }
 
         public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -125,28 +94,18 @@ namespace Android.Widget
                 if (_checked != value)
                 {
                     _checked = value;
-                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                    CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
                 }
             }
         }
 
         public partial class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked)
-            {
-                IsChecked = isChecked;
-            }
-
-            public bool IsChecked { get; }
         }
     }
 
     public partial class CheckBox : CompoundButton
     {
-        public CheckBox(Context context) : base(context)
-        {
-        }
-
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -154,10 +113,6 @@ namespace Android.Widget
 
     public partial class Switch : CompoundButton
     {
-        public Switch(Context context) : base(context)
-        {
-        }
-
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -165,10 +120,6 @@ namespace Android.Widget
 
     public partial class ProgressBar : View
     {
-        public ProgressBar(Context context) : base(context)
-        {
-        }
-
         public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -184,10 +135,6 @@ namespace Android.Widget
     {
         int _progress;
 
-        public SeekBar(Context context) : base(context)
-        {
-        }
-
         public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -200,31 +147,17 @@ namespace Android.Widget
             set
             {
                 _progress = value;
-                ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, value, false));
+                ProgressChanged?.Invoke(this, new ProgressChangedEventArgs());
             }
         }
 
         public partial class ProgressChangedEventArgs : EventArgs
         {
-            public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
-            {
-                SeekBar = seekBar;
-                Progress = progress;
-                FromUser = fromUser;
-            }
-
-            public SeekBar SeekBar { get; }
-            public int Progress { get; }
-            public bool FromUser { get; }
         }
     }
 
     public partial class ImageView : View
     {
-        public ImageView(Context context) : base(context)
-        {
-        }
-
         public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -251,10 +184,6 @@ namespace Android.Widget
 
     public partial class ScrollView : FrameLayout
     {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -264,10 +193,6 @@ namespace Android.Widget
 
     public partial class LinearLayout : ViewGroup
     {
-        public LinearLayout(Context context) : base(context)
-        {
-        }
-
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -303,10 +228,6 @@ namespace Android.Webkit
         const string Asset = "file:///android_asset/";
         readonly Stack<(string, string)> _back = new Stack<(string, string)>();
         WebChromeClient _chrome;
-
-        public WebView(Context context) : base(context)
-        {
-        }
 
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -380,8 +301,7 @@ namespace Android.Text
 {
     public enum FromHtmlOptions
     {
-        ModeLegacy = 0,
-        ModeCompact = 63
+        ModeLegacy = 0
     }
 
     public static partial class Html
@@ -404,18 +324,6 @@ namespace Android.Text
 
     public partial class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
-        }
-
-        public IEnumerable<char> Text { get; }
-        public int Start { get; }
-        public int BeforeCount { get; }
-        public int AfterCount { get; }
     }
 
     public partial class AfterTextChangedEventArgs : EventArgs

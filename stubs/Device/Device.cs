@@ -99,7 +99,7 @@ namespace LanlaTix
         public void Pump()
         {
             var end = DateTime.UtcNow + MaxWait;
-            while (!_ui.Quiet(50) && DateTime.UtcNow < end)
+            while (!_ui.Quiet(100) && DateTime.UtcNow < end)
             {
                 Thread.Sleep(10);
             }

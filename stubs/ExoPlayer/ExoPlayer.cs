@@ -58,12 +58,8 @@ namespace Com.Google.Android.Exoplayer2
     {
         public const int NoValue = -1;
 
-        public string Id { get; private set; }
-        public string SampleMimeType { get; private set; }
-        public string Language { get; private set; }
-
         public static Format CreateTextSampleFormat(string id, string sampleMimeType, int selectionFlags, string language, object drmInitData)
-            => new Format { Id = id, SampleMimeType = sampleMimeType, Language = language };
+            => new Format();
     }
 
     public class DefaultLoadControl
@@ -94,10 +90,8 @@ namespace Com.Google.Android.Exoplayer2
 
         public string VideoUrl { get; private set; }
         public string SubtitleUrl { get; private set; }
-        public IMediaSource Source { get; private set; }
         public int PlaybackState { get; private set; } = Player.StateIdle;
         public float Volume { get; set; } = 1f;
-        public long CurrentPosition { get; private set; }
         public bool IsReleased { get; private set; }
 
         public bool PlayWhenReady
@@ -115,23 +109,17 @@ namespace Com.Google.Android.Exoplayer2
 
         public void AddListener(IPlayerEventListener listener) => _listeners.Add(listener);
 
-        public void RemoveListener(IPlayerEventListener listener) => _listeners.Remove(listener);
-
         // Reads the URLs from the source chain; the player is ready at once.
         public void Prepare(IMediaSource mediaSource, bool resetPosition, bool resetState)
         {
             var sources = mediaSource is MergingMediaSource merging ? merging.Sources : new[] { mediaSource };
-            Source = mediaSource;
             VideoUrl = sources.OfType<ProgressiveMediaSource>().FirstOrDefault()?.Uri?.ToString();
             SubtitleUrl = sources.OfType<SingleSampleMediaSource>().FirstOrDefault()?.Uri?.ToString();
-            if (resetPosition)
-                CurrentPosition = 0;
             SetState(Player.StateReady);
         }
 
         public void SeekTo(long positionMs)
         {
-            CurrentPosition = positionMs;
             Notify(l => l.OnSeekProcessed());
         }
 
@@ -208,26 +196,21 @@ namespace Com.Google.Android.Exoplayer2.Source
     public class ProgressiveMediaSource : IMediaSource
     {
         public global::Android.Net.Uri Uri { get; private set; }
-        public IDataSourceFactory DataSourceFactory { get; private set; }
 
         public class Factory
         {
-            readonly IDataSourceFactory _dataSourceFactory;
-
             public Factory(IDataSourceFactory dataSourceFactory)
             {
-                _dataSourceFactory = dataSourceFactory;
             }
 
             public ProgressiveMediaSource CreateMediaSource(global::Android.Net.Uri uri)
-                => new ProgressiveMediaSource { Uri = uri, DataSourceFactory = _dataSourceFactory };
+                => new ProgressiveMediaSource { Uri = uri };
         }
     }
 
     public class SingleSampleMediaSource : IMediaSource
     {
         public global::Android.Net.Uri Uri { get; private set; }
-        public Format Format { get; private set; }
 
         public class Factory
         {
@@ -236,7 +219,7 @@ namespace Com.Google.Android.Exoplayer2.Source
             }
 
             public SingleSampleMediaSource CreateMediaSource(global::Android.Net.Uri uri, Format format, long durationUs)
-                => new SingleSampleMediaSource { Uri = uri, Format = format };
+                => new SingleSampleMediaSource { Uri = uri };
         }
     }
 }
@@ -305,27 +288,18 @@ namespace Com.Google.Android.Exoplayer2.Upstream
 
     public class DefaultHttpDataSource : IDataSource
     {
-        public DefaultHttpDataSource(string userAgent)
+        public void SetRequestProperty(string name, string value)
         {
-            UserAgent = userAgent;
         }
-
-        public string UserAgent { get; }
-        public Dictionary<string, string> RequestProperties { get; } = new Dictionary<string, string>();
-
-        public void SetRequestProperty(string name, string value) => RequestProperties[name] = value;
     }
 
     public class DefaultHttpDataSourceFactory : IDataSourceFactory
     {
-        readonly string _userAgent;
-
         public DefaultHttpDataSourceFactory(string userAgent, DefaultBandwidthMeter listener)
         {
-            _userAgent = userAgent;
         }
 
-        public IDataSource CreateDataSource() => new DefaultHttpDataSource(_userAgent);
+        public IDataSource CreateDataSource() => new DefaultHttpDataSource();
     }
 }
 
@@ -380,10 +354,6 @@ namespace Com.Google.Android.Exoplayer2.UI
     public class SimpleExoPlayerView : FrameLayout
     {
         bool _useController = true;
-
-        public SimpleExoPlayerView(Context context) : base(context)
-        {
-        }
 
         public SimpleExoPlayerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {

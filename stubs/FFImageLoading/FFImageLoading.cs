@@ -29,10 +29,6 @@ namespace FFImageLoading.Views
 {
     public class ImageViewAsync : Android.Widget.ImageView
     {
-        public ImageViewAsync(Context context) : base(context)
-        {
-        }
-
         public ImageViewAsync(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

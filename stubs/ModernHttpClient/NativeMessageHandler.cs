@@ -16,7 +16,7 @@ namespace ModernHttpClient
             Interlocked.Increment(ref _inFlight);
             try
             {
-                return await base.SendAsync(request, cancellationToken).ConfigureAwait(false);
+                return await base.SendAsync(request, cancellationToken);
             }
             finally
             {

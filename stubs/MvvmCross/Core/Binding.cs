@@ -488,10 +488,6 @@ namespace MvvmCross.Binding.BindingContext
         readonly object _target;
         string _targetName = "Text";
         string _sourcePath = string.Empty;
-        string _converterName;
-        IMvxValueConverter _converter;
-        object _converterParameter;
-        bool? _twoWay;
 
         public MvxFluentBindingDescription(TTarget target)
         {
@@ -514,34 +510,8 @@ namespace MvvmCross.Binding.BindingContext
             return this;
         }
 
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(string converterName, object converterParameter = null)
-        {
-            _converterName = converterName;
-            _converterParameter = converterParameter;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> WithConversion(IMvxValueConverter converter, object converterParameter = null)
-        {
-            _converter = converter;
-            _converterParameter = converterParameter;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> OneWay()
-        {
-            _twoWay = false;
-            return this;
-        }
-
-        public MvxFluentBindingDescription<TTarget, TSource> TwoWay()
-        {
-            _twoWay = true;
-            return this;
-        }
-
         internal void ApplyTo(IMvxBindingContext context)
-            => context.AddBinding(_target, _targetName, _sourcePath, _converter ?? MvxBindingContext.FindConverter(_converterName), _converterParameter, _twoWay);
+            => context.AddBinding(_target, _targetName, _sourcePath, null, null, null);
 
         // x => x.A.B (boxing conversions allowed) gives "A.B".
         static string PathOf(LambdaExpression expression)

@@ -7,8 +7,6 @@ namespace MvvmCross.Commands
     public interface IMvxCommand : ICommand
     {
         void Execute();
-        bool CanExecute();
-        void RaiseCanExecuteChanged();
     }
 
     public class MvxCommand : IMvxCommand
@@ -22,7 +20,7 @@ namespace MvvmCross.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         public bool CanExecute() => _canExecute == null || _canExecute();
         public bool CanExecute(object parameter) => CanExecute();
@@ -34,8 +32,6 @@ namespace MvvmCross.Commands
         }
 
         public void Execute(object parameter) => Execute();
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 
     // A parameter that is not a T (or null) is passed as default(T).
@@ -50,11 +46,9 @@ namespace MvvmCross.Commands
             _canExecute = canExecute;
         }
 
-        public event EventHandler CanExecuteChanged;
+        public event EventHandler CanExecuteChanged { add { } remove { } }
 
         static T Cast(object parameter) => parameter is T t ? t : default;
-
-        public bool CanExecute() => CanExecute(null);
         public bool CanExecute(object parameter) => _canExecute == null || _canExecute(Cast(parameter));
 
         public void Execute() => Execute(null);
@@ -64,7 +58,5 @@ namespace MvvmCross.Commands
             if (CanExecute(parameter))
                 _execute(Cast(parameter));
         }
-
-        public void RaiseCanExecuteChanged() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
     }
 }

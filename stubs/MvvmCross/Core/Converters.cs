@@ -31,7 +31,6 @@ namespace MvvmCross.Converters
 
     public interface IMvxValueConverterRegistry
     {
-        void AddOrOverwrite(string name, IMvxValueConverter converter);
         void Fill(Assembly assembly);
         IMvxValueConverter Find(string name);
     }

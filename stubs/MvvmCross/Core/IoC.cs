@@ -27,14 +27,11 @@ namespace MvvmCross.IoC
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TType : class, TInterface;
         void LazyConstructAndRegisterSingleton<TInterface>(Func<TInterface> constructor);
         void RegisterSingleton<TInterface>(TInterface theObject);
-        void RegisterSingleton<TInterface>(Func<TInterface> theConstructor);
         void RegisterType<TInterface, TType>() where TType : class, TInterface;
         T IoCConstruct<T>();
         object IoCConstruct(Type type);
         T Resolve<T>();
-        object Resolve(Type type);
         bool CanResolve<T>();
-        bool CanResolve(Type type);
         bool TryResolve<T>(out T resolved);
     }
 
@@ -54,9 +51,6 @@ namespace MvvmCross.IoC
             => RegisterLazy(typeof(TInterface), () => constructor());
 
         public void RegisterSingleton<TInterface>(TInterface theObject) => _resolvers[typeof(TInterface)] = () => theObject;
-
-        public void RegisterSingleton<TInterface>(Func<TInterface> theConstructor)
-            => RegisterLazy(typeof(TInterface), () => theConstructor());
 
         // A new instance on every resolve.
         public void RegisterType<TInterface, TType>() where TType : class, TInterface

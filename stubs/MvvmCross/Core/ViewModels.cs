@@ -85,18 +85,15 @@ namespace MvvmCross.ViewModels
     public interface IMvxAppStart
     {
         void Start(object hint = null);
-        Task StartAsync(object hint = null);
     }
 
     public abstract class MvxAppStart : IMvxAppStart
     {
         protected MvxAppStart(IMvxApplication application, IMvxNavigationService navigationService)
         {
-            Application = application;
             NavigationService = navigationService;
         }
 
-        protected IMvxApplication Application { get; }
         protected IMvxNavigationService NavigationService { get; }
 
         protected abstract Task NavigateToFirstViewModel(object hint = null);

@@ -135,7 +135,7 @@ namespace MvvmCross.DroidX.RecyclerView
 
         public int ItemTemplateId { get; set; }
 
-        public new IMvxRecyclerAdapter Adapter { get; set; } = new MvxRecyclerAdapter();
+        public IMvxRecyclerAdapter Adapter { get; set; } = new MvxRecyclerAdapter();
 
         public ICommand ItemClick
         {

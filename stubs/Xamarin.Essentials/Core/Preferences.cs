@@ -21,7 +21,5 @@ namespace Xamarin.Essentials
         public static void Remove(string key) => _values.TryRemove(key, out _);
 
         public static void Clear() => _values.Clear();
-
-        public static bool ContainsKey(string key) => _values.ContainsKey(key);
     }
 }

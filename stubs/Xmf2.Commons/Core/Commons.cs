@@ -11,7 +11,6 @@ namespace Xmf2.Commons
 {
     public sealed class Unit
     {
-        public static Unit Default { get; } = new Unit();
     }
 }
 

@@ -102,9 +102,6 @@ namespace Xmf2.Commons.MvxExtends.ErrorManagers
 
     public class ManagedException : Exception
     {
-        public ManagedException(string message, Exception inner = null) : base(message, inner)
-        {
-        }
     }
 
     public abstract class BaseErrorManager : IErrorManager
