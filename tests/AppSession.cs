@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android.Runtime;
 using LanlaTix.Server;
@@ -60,6 +61,10 @@ namespace LanlaTix.Tests
         public string OpenVideo(int item) => Run("item VideoListView_Videos " + item);
 
         public string Line(string id) => Screen.Split('\n').FirstOrDefault(l => l.StartsWith(id + ":")) ?? "";
+
+        // The item lines of a list on the screen, in the order they are shown.
+        public List<string> Items(string id) =>
+            Screen.Split('\n').SkipWhile(l => l != id + ":").Skip(1).TakeWhile(l => l.StartsWith("  ")).Select(l => l.Trim()).ToList();
 
         public T Top<T>() where T : class => Device.Invoke(() => Host.TopWindow as T);
 

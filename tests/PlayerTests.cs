@@ -34,7 +34,7 @@ namespace LanlaTix.Tests
         static string[] List(AppSession app, string button, string list)
         {
             app.Run("tap " + button);
-            return app.Screen.Split('\n').SkipWhile(l => l != list + ":").Skip(1).TakeWhile(l => l.StartsWith("  ")).Select(l => l.Trim()).ToArray();
+            return app.Items(list).ToArray();
         }
 
         [Fact]

@@ -46,7 +46,7 @@ namespace LanlaTix.Tests
             Assert.Equal("VideoListView_InstructionImage: http://www.training-app.example/img/videos/notice.jpg", app.Line("VideoListView_InstructionImage"));
             Assert.Equal(new[] { "DÉBUTANT | Le quotidien", "DÉBUTANT | Opinions et témoignages", "FACILE | Balancer le ballon autour de soi",
                 "MOYEN | Contrôler sa synchronisation", "MOYEN | Enchaîner les passes", "DIFFICILE | Contrôler sa synchronisation en équipe",
-                "EXPERT | Garder l'équilibre contre vents et marées" }, Items(app.Screen, "VideoListView_Videos"));
+                "EXPERT | Garder l'équilibre contre vents et marées" }, app.Items("VideoListView_Videos"));
         }
 
         [Fact]
@@ -56,12 +56,12 @@ namespace LanlaTix.Tests
             app.SignIn();
 
             app.Run("item VideoListView_Filters 3", "item VideoListView_Filters 1");
-            Assert.Equal(new[] { "DÉBUTANT | Le quotidien", "DÉBUTANT | Opinions et témoignages" }, Items(app.Screen, "VideoListView_Videos"));
-            Assert.Equal(new[] { "Tous les niveaux", "Débutant | ✓", "Facile", "Moyen", "Difficile", "Expert" }, Items(app.Screen, "VideoListView_Filters"));
+            Assert.Equal(new[] { "DÉBUTANT | Le quotidien", "DÉBUTANT | Opinions et témoignages" }, app.Items("VideoListView_Videos"));
+            Assert.Equal(new[] { "Tous les niveaux", "Débutant | ✓", "Facile", "Moyen", "Difficile", "Expert" }, app.Items("VideoListView_Filters"));
 
             app.Run("item VideoListView_Filters 0");
-            Assert.Equal(7, Items(app.Screen, "VideoListView_Videos").Count);
-            Assert.Equal("Tous les niveaux | ✓", Items(app.Screen, "VideoListView_Filters")[0]);
+            Assert.Equal(7, app.Items("VideoListView_Videos").Count);
+            Assert.Equal("Tous les niveaux | ✓", app.Items("VideoListView_Filters")[0]);
         }
 
         [Fact]
@@ -122,9 +122,6 @@ namespace LanlaTix.Tests
             Assert.Equal("content: Aucune connexion Internet. Vérifiez votre connexion et réessayez.", app.Line("content"));
             Assert.Equal(LogEventLevel.Information, events.Single().Level);
         }
-
-        static List<string> Items(string screen, string id) =>
-            screen.Split('\n').SkipWhile(l => l != id + ":").Skip(1).TakeWhile(l => l.StartsWith("  ")).Select(l => l.Trim()).ToList();
 
         sealed class Capture : ILogEventSink
         {
