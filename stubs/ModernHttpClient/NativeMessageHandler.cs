@@ -1,4 +1,4 @@
-// Plain stand-in for ModernHttpClient: NativeMessageHandler is an ordinary HttpClientHandler that counts the requests in flight.
+// Plain stand-in for ModernHttpClient: NativeMessageHandler is an ordinary HttpClientHandler that counts the requests in flight until their answer is read.
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -16,7 +16,9 @@ namespace ModernHttpClient
             Interlocked.Increment(ref _inFlight);
             try
             {
-                return await base.SendAsync(request, cancellationToken);
+                var response = await base.SendAsync(request, cancellationToken);
+                await response.Content.LoadIntoBufferAsync();
+                return response;
             }
             finally
             {
