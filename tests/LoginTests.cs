@@ -75,6 +75,7 @@ namespace LanlaTix.Tests
             Assert.StartsWith("== CGUView", app.Screen);
             Assert.Equal("WebView_Title: Conditions générales d'utilisation", app.Line("WebView_Title"));
             Assert.Contains("Conditions générales d'utilisation", app.Line("webview"));
+            Assert.DoesNotContain("method_loading_view", app.Screen);
 
             Assert.StartsWith("== LoginView", app.Run("back"));
             app.Run("tap LoginView_ButtonCGU", "tap WebView_Toolbar");

@@ -77,6 +77,9 @@ namespace LanlaTix.Tests
             List(app, "exo_quality", "list_select_video_qualities");
             Assert.DoesNotContain("list_select_video_qualities", app.Run("back"));
             Assert.StartsWith("== PlayerView", app.Screen);
+            app.Run("tap exo_quality", "tap exo_subtitle", "tap exo_subtitle", "item list_select_video_qualities 0");
+            Assert.DoesNotContain("list_select_video_qualities", app.Screen);
+            Assert.Equal("exoplayer: video=" + Videos + "balancer/1080p.mp4 subtitle=none playing volume=1", Player(app));
             Assert.StartsWith("== VideoDetailView", app.Run("back"));
 
             app.Run("tap VideoDetailView_ButtonPlay", "tap exo_close_player");
@@ -84,14 +87,16 @@ namespace LanlaTix.Tests
         }
 
         [Theory]
-        [InlineData(false, "content: Une erreur est survenue. Veuillez réessayer.")]
-        [InlineData(true, "content: Aucune connexion Internet. Vérifiez votre connexion et réessayez.")]
-        public void APlayerErrorShowsItsDialogWhoseButtonClosesThePlayer(bool unknownHost, string content)
+        [InlineData("source", "content: Une erreur est survenue. Veuillez réessayer.")]
+        [InlineData("host", "content: Aucune connexion Internet. Vérifiez votre connexion et réessayez.")]
+        [InlineData("renderer", "content: Une erreur est survenue. Veuillez réessayer.")]
+        public void APlayerErrorShowsItsDialogWhoseButtonClosesThePlayer(string cause, string content)
         {
             using var app = OpenPlayer(2);
-            var cause = unknownHost ? new Java.IO.IOException("no host", new UnknownHostException()) : new Java.IO.IOException("broken");
+            var error = cause == "renderer" ? ExoPlaybackException.CreateForRenderer(new System.InvalidOperationException("decoder"))
+                : ExoPlaybackException.CreateForSource(cause == "host" ? new Java.IO.IOException("no host", new UnknownHostException()) : new Java.IO.IOException("broken"));
 
-            app.Do(() => ((SimpleExoPlayerView)Host.TopContent.FindViewById(Resource.Id.exoplayer)).Player.RaiseError(ExoPlaybackException.CreateForSource(cause)));
+            app.Do(() => ((SimpleExoPlayerView)Host.TopContent.FindViewById(Resource.Id.exoplayer)).Player.RaiseError(error));
 
             Assert.Equal(content, app.Line("content"));
             Assert.StartsWith("== VideoDetailView", app.Run("tap acceptButton"));
@@ -118,6 +123,8 @@ namespace LanlaTix.Tests
             Assert.EndsWith("paused volume=1", Player(app));
 
             Assert.Contains(" stopped ", After(app, "focus loss"));
+            app.Run("tap exo_quality", "item list_select_video_qualities 1");
+            Assert.Equal("exoplayer: video=" + Videos + "balancer/720p.mp4 subtitle=none playing volume=1", Player(app));
         }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using LanlaTix.Core.Helpers;
+using LanlaTix.Core.Services.Contracts;
 using MvvmCross;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
@@ -31,6 +32,19 @@ namespace LanlaTix.Tests
             Assert.StartsWith("== AlertOneChoiceDialog", app.Screen);
             Assert.Equal("title: Erreur", app.Line("title"));
             Assert.Equal(content, app.Line("content"));
+        }
+
+        [Fact]
+        public void AOneButtonDialogRunsItsActionOnceWhenItsButtonClosesIt()
+        {
+            using var app = new AppSession();
+            var runs = 0;
+
+            app.Do(() => Mvx.IoCProvider.Resolve<IDialogService>().ShowDialog("Titre", "Texte", "OK", () => runs++));
+            app.Run("tap acceptButton");
+
+            Assert.StartsWith("== LoginView", app.Screen);
+            Assert.Equal(1, runs);
         }
 
         [Fact]

@@ -9,6 +9,11 @@ using Android.Runtime;
 
 namespace Android.Graphics
 {
+    public enum Format
+    {
+        Translucent = -3
+    }
+
     public partial struct Color
     {
         readonly int _argb;

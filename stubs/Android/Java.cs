@@ -52,6 +52,13 @@ namespace Java.Lang
         {
         }
     }
+
+    public partial class IllegalStateException : Exception
+    {
+        public IllegalStateException(string message) : base(message)
+        {
+        }
+    }
 }
 
 namespace Java.IO

@@ -32,6 +32,11 @@ namespace Android.Views
         Down = 130
     }
 
+    public enum MeasureSpecMode
+    {
+        Exactly = 0x40000000
+    }
+
     [Flags]
     public enum WindowManagerFlags
     {
@@ -110,6 +115,8 @@ namespace Android.Views
         public static partial class MeasureSpec
         {
             public static int GetSize(int measureSpec) => measureSpec & 0x3fffffff;
+
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3fffffff) | (int)mode;
         }
     }
 
@@ -162,7 +169,12 @@ namespace Android.Views
         {
             public LayoutParams(int width, int height)
             {
+                Width = width;
+                Height = height;
             }
+
+            public int Width { get; set; }
+            public int Height { get; set; }
         }
 
         public partial class MarginLayoutParams : LayoutParams

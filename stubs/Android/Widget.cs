@@ -261,7 +261,7 @@ namespace Android.Webkit
                 _back.Push((Url, PageText));
             }
             (Url, PageText) = (url, text);
-            _chrome?.OnProgressChanged(this, 10);
+            // Every page here loads at once, so the first progress reported is already 100.
             _chrome?.OnProgressChanged(this, 100);
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using Android.Content;
 using Android.Util;
 using Android.Widget;
@@ -37,16 +38,24 @@ namespace Com.Google.Android.Exoplayer2
         void OnSeekProcessed();
     }
 
+    // Only a source error has a source exception; asking another type for it throws, as ExoPlayer does.
     public class ExoPlaybackException : Exception
     {
-        ExoPlaybackException(string message, Java.IO.IOException cause) : base(message, cause)
+        public const int TypeSource = 0;
+        public const int TypeRenderer = 1;
+
+        ExoPlaybackException(int type, string message, Exception cause) : base(message, cause)
         {
-            SourceException = cause;
+            Type = type;
         }
 
-        public Java.IO.IOException SourceException { get; }
+        public int Type { get; }
 
-        public static ExoPlaybackException CreateForSource(Java.IO.IOException cause) => new ExoPlaybackException("Source error", cause);
+        public Java.IO.IOException SourceException => Type == TypeSource ? (Java.IO.IOException)InnerException : throw new Java.Lang.IllegalStateException("Not a source error");
+
+        public static ExoPlaybackException CreateForSource(Java.IO.IOException cause) => new ExoPlaybackException(TypeSource, "Source error", cause);
+
+        public static ExoPlaybackException CreateForRenderer(Exception cause) => new ExoPlaybackException(TypeRenderer, "Renderer error", cause);
     }
 
     public class Timeline
@@ -83,9 +92,11 @@ namespace Com.Google.Android.Exoplayer2
         public DefaultRenderersFactory SetExtensionRendererMode(int mode) => this;
     }
 
+    // The player is used on the thread that built it: stopping or releasing it from another thread throws.
     public class SimpleExoPlayer
     {
         readonly List<IPlayerEventListener> _listeners = new List<IPlayerEventListener>();
+        readonly Thread _thread = Thread.CurrentThread;
         bool _playWhenReady;
 
         public string VideoUrl { get; private set; }
@@ -123,10 +134,15 @@ namespace Com.Google.Android.Exoplayer2
             Notify(l => l.OnSeekProcessed());
         }
 
-        public void Stop() => SetState(Player.StateIdle);
+        public void Stop()
+        {
+            OnOwnThread();
+            SetState(Player.StateIdle);
+        }
 
         public void Release()
         {
+            OnOwnThread();
             IsReleased = true;
             PlaybackState = Player.StateIdle;
         }
@@ -136,6 +152,12 @@ namespace Com.Google.Android.Exoplayer2
         {
             SetState(Player.StateIdle);
             Notify(l => l.OnPlayerError(error));
+        }
+
+        void OnOwnThread()
+        {
+            if (Thread.CurrentThread != _thread)
+                throw new Java.Lang.IllegalStateException("Player is accessed on the wrong thread");
         }
 
         void SetState(int state)

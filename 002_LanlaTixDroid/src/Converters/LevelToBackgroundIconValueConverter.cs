@@ -57,8 +57,8 @@ namespace LanlaTix.Droid.Converters
             DrawableCompat.SetTint(wrappedDrawable, colorId);   //If you use tint color to colorize your bubble
             DrawableCompat.SetTintMode(wrappedDrawable, mode);
 
-            // The unwrapped drawable is returned; the tint set on the wrapper still reaches it.
-            return drawable;
+            // The wrapper carries the tint, so it is the one returned.
+            return wrappedDrawable;
         }
     }
 }

@@ -20,8 +20,8 @@ namespace LanlaTix.Droid.Plugins
         public Activity CurrentActivity => Platform.CurrentActivity as AppCompatActivity;
 
         /// <summary>
-        /// The action is given to the dialog and also to the dismiss listener, so when dismissing
-        /// is off a button press runs it twice.
+        /// The button runs the action when dismissing is on; when it is off, the dismiss listener
+        /// runs it once the dialog has closed.
         /// </summary>
         public void ShowDialog(string title, string content, string actionTitle, Action actionToDo = null, bool enableDismiss = false)
         {
@@ -33,7 +33,7 @@ namespace LanlaTix.Droid.Plugins
                     TitleText = title,
                     ContentText = content,
                     ActionText = actionTitle,
-                    ActionToDo = actionToDo
+                    ActionToDo = enableDismiss ? actionToDo : null
                 };
                 ShowDialogWithAction(dialog, actionToDo, enableDismiss);
             });

@@ -26,7 +26,6 @@ namespace LanlaTix.Droid.TargetsBindings
                 return;
 
             view.Background = drawable;
-            drawable.Dispose();
         }
     }
 }

@@ -52,18 +52,22 @@ namespace LanlaTix.Droid.Views
 
             SetMeasuredDimension(w, h);
 
-            // New layout parameters are set on every measure pass; they assume the parent is a
-            // LinearLayout.
-            this.LayoutParameters = new LinearLayout.LayoutParams(w, h)
+            // New layout parameters are set only when the size changed, as setting them requests
+            // another layout; they assume the parent is a LinearLayout.
+            if (LayoutParameters == null || LayoutParameters.Width != w || LayoutParameters.Height != h)
             {
-                TopMargin = marginInPixels,
-                RightMargin = marginInPixels,
-                BottomMargin = marginInPixels,
-                LeftMargin = marginInPixels,
-            };
+                this.LayoutParameters = new LinearLayout.LayoutParams(w, h)
+                {
+                    TopMargin = marginInPixels,
+                    RightMargin = marginInPixels,
+                    BottomMargin = marginInPixels,
+                    LeftMargin = marginInPixels,
+                };
+            }
 
-            // The base measure runs last, so it measures the children with the original specs.
-            base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+            // The base measure runs last with the 16:9 size, so it keeps that size for the layout
+            // and its children.
+            base.OnMeasure(MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.Exactly));
         }
 
         #endregion

@@ -35,10 +35,14 @@ namespace LanlaTix.Droid.Views
 
             SetMeasuredDimension(w, h);
 
-            // New parameters are set on each measure pass and assume the parent is a LinearLayout.
-            this.LayoutParameters = new LinearLayout.LayoutParams(w, h);
+            // New parameters are set only when the size changed, as setting them requests another
+            // layout; they assume the parent is a LinearLayout.
+            if (LayoutParameters == null || LayoutParameters.Width != w || LayoutParameters.Height != h)
+            {
+                this.LayoutParameters = new LinearLayout.LayoutParams(w, h);
+            }
 
-            base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
+            base.OnMeasure(MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.Exactly));
         }
         
     }

@@ -50,7 +50,7 @@ namespace Lansario.FiftyShadesOf
 
     public override int Opacity
     {
-      get { return 255; }
+      get { return (int)Format.Translucent; }
     }
 
     /// <summary>
@@ -245,6 +245,7 @@ namespace Lansario.FiftyShadesOf
         // With no callback nothing is restored and the view's alpha is left untouched.
         if (Callback != null)
         {
+          Callback.OnFadeOutStarted();
           Callback.OnFadeOutFinished();
           if (ViewWeakReference.TryGetTarget(out var view))
           {

@@ -145,7 +145,7 @@ namespace LanlaTix.Droid.Views.Activities.Bases
 
         /// <summary>
         /// Loading starts on the first rise in progress and ends at 100; for example 10, 50, 100
-        /// shows the view once and then hides it.
+        /// shows the view once and then hides it, and a first 100 does both at once.
         /// </summary>
         public override void OnProgressChanged(WebView view, int newProgress)
         {
@@ -153,7 +153,7 @@ namespace LanlaTix.Droid.Views.Activities.Bases
             {
                 IsLoading = true;
             }
-            else if (newProgress == 100)
+            if (newProgress == 100)
             {
                 IsLoading = false;
             }

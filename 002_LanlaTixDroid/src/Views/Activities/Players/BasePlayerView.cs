@@ -74,7 +74,7 @@ namespace LanlaTix.Droid.Views.Activities.Players
         /// <summary>
         /// Ready state only; it stays true while paused with PlayWhenReady false.
         /// </summary>
-        public bool IsPlaying => _mediaPlayer.PlaybackState == Com.Google.Android.Exoplayer2.Player.StateReady;
+        public bool IsPlaying => _mediaPlayer?.PlaybackState == Com.Google.Android.Exoplayer2.Player.StateReady;
         public bool CanResume => _mediaPlayer.PlaybackState == Com.Google.Android.Exoplayer2.Player.StateBuffering;
 
         /// <summary>
@@ -92,8 +92,8 @@ namespace LanlaTix.Droid.Views.Activities.Players
 
             try
             {
-                // The player is built once and reused; later calls only rebuild the track
-                // selector, which the existing player does not pick up.
+                // The player is built once and reused until Stop releases it; later calls only
+                // rebuild the track selector, which the existing player does not pick up.
                 InitializePlayer();
                 success = await SetMediaPlayerDataSource(videoUrl, subtitleUrl).ConfigureAwait(false);
             }
@@ -154,15 +154,13 @@ namespace LanlaTix.Droid.Views.Activities.Players
 
         public virtual async Task Stop()
         {
-            // Stop and release run on a worker thread and leave the field set, so the released
-            // player is not reused by this screen.
-            await Task.Run(() =>
-            {
-                Player?.Stop();
-                Player?.Release();
+            // Stop and release run on the player's own thread, and the field is cleared so a later
+            // Play builds a new player.
+            Player?.Stop();
+            Player?.Release();
+            _mediaPlayer = null;
 
-                _playerAudioFocusManager?.ReleaseWifiLock();
-            });
+            _playerAudioFocusManager?.ReleaseWifiLock();
         }
 
         public async Task SetVolume(float volume)

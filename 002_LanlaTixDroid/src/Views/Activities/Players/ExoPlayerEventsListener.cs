@@ -5,6 +5,7 @@ using Com.Google.Android.Exoplayer2.Text;
 using Com.Google.Android.Exoplayer2.Trackselection;
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace LanlaTix.Droid.Views.Activities.Players
 {
@@ -110,8 +111,8 @@ namespace LanlaTix.Droid.Views.Activities.Players
 
                         // On end, rewind to zero and pause so the next play starts from the
                         // beginning rather than ending again.
-                        await _player?.Seek(TimeSpan.FromMilliseconds(0));
-                        await _player?.Pause();
+                        await (_player?.Seek(TimeSpan.FromMilliseconds(0)) ?? Task.FromResult(false));
+                        await (_player?.Pause() ?? Task.CompletedTask);
 
                         break;
                     default:
@@ -125,9 +126,9 @@ namespace LanlaTix.Droid.Views.Activities.Players
             Log.Error(LOG_TAG, "BasePlayerView -> OnPlayerError : " + error.ToString());
            
             // Sends the full ExoPlaybackException to App Center, while the handler receives only
-            // the source exception, which may be null for non-source errors.
+            // the source exception, or null for non-source errors.
             Microsoft.AppCenter.Crashes.Crashes.TrackError(error);
-            _errorHandler?.Invoke(error.SourceException);
+            _errorHandler?.Invoke(error.Type == ExoPlaybackException.TypeSource ? error.SourceException : null);
         }
 
         void IPlayerEventListener.OnIsPlayingChanged(bool isPlaying)

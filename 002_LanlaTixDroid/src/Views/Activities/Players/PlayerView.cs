@@ -124,7 +124,7 @@ namespace LanlaTix.Droid.Views.Activities.Players
                 _subtitlesListView.AddItemDecoration(new DividerItemDecoration(this, LinearLayoutManager.Vertical, Resource.Drawable.layout_divider_transparent));
 
                 // Item taps go through the view's own commands, which forward to the view model
-                // and then hide the open sheet.
+                // and then hide the item's sheet.
                 _subtitlesListView.Adapter.ItemClick = SelectedSubtitleCommand;
             }
 
@@ -190,8 +190,8 @@ namespace LanlaTix.Droid.Views.Activities.Players
             if (_selectVideoQualityListViewBehaviour.State == BottomSheetBehavior.StateExpanded)
             {
                 _selectVideoQualityListViewBehaviour.State = BottomSheetBehavior.StateHidden;
-                // _currentBehaviour records the open sheet so back press and item selection know
-                // which one to hide; it is cleared when the sheet is closed here.
+                // _currentBehaviour records the open sheet so back press knows which one to hide;
+                // it is cleared when the sheet is closed here.
                 _currentBehaviour = null;
             }
             else
@@ -273,13 +273,13 @@ namespace LanlaTix.Droid.Views.Activities.Players
         private void SelectedQualityAction(VimeoFile video)
         {
             ViewModel?.SelectedQualityCommand?.Execute(video);
-            _currentBehaviour.State = BottomSheetBehavior.StateHidden;
+            _selectVideoQualityListViewBehaviour.State = BottomSheetBehavior.StateHidden;
         }
 
         private void SubtitleAction(VideoSubtitle subtitle)
         {
             ViewModel?.SelectedSubtitleCommand?.Execute(subtitle);
-            _currentBehaviour.State = BottomSheetBehavior.StateHidden;
+            _subtitlesListViewBehaviour.State = BottomSheetBehavior.StateHidden;
         }
 
         public override void OnConfigurationChanged(Configuration newConfig)
