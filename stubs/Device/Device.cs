@@ -98,6 +98,11 @@ namespace LanlaTix
 
         public void Pump()
         {
+            // Called on the UI thread (an Invoke inside another), it could only wait for itself: the outer call waits.
+            if (SynchronizationContext.Current == _ui)
+            {
+                return;
+            }
             var end = DateTime.UtcNow + MaxWait;
             while (!_ui.Quiet(100) && DateTime.UtcNow < end)
             {
