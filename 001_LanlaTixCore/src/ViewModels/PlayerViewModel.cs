@@ -84,18 +84,18 @@ namespace LanlaTix.Core.ViewModels
         {
             await ExecAsync(async cts =>
             {
-                var s = await _videoService.GetVideosAndSubtitles(Parameter.MediaKey, cts.Token);
+                var videosAndSubtitles = await _videoService.GetVideosAndSubtitles(Parameter.MediaKey, cts.Token);
 
                 // Defaults are chosen before the lists are published so bound views see the
                 // selection already set.
-                var selectedVideoFile = GetDefaultVideoFile(s.Videos);
-                var selectedSubtile = GetDefaultSubtitles(s.Subtitles);
+                var selectedVideoFile = GetDefaultVideoFile(videosAndSubtitles.Videos);
+                var selectedSubtile = GetDefaultSubtitles(videosAndSubtitles.Subtitles);
                                 
-                SetSelectedVideoFile(selectedVideoFile, s.Videos);
-                SetSelectedSubtitle(selectedSubtile, s.Subtitles);
+                SetSelectedVideoFile(selectedVideoFile, videosAndSubtitles.Videos);
+                SetSelectedSubtitle(selectedSubtile, videosAndSubtitles.Subtitles);
 
-                Videos = s.Videos;
-                Subtitles = s.Subtitles;
+                Videos = videosAndSubtitles.Videos;
+                Subtitles = videosAndSubtitles.Subtitles;
 
                 // Either URL may be null when the matching list is empty or null.
                 CurrentVimeoFileAndSubtitle = new VimeoVideoAndSubtitle 

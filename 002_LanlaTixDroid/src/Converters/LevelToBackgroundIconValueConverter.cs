@@ -28,23 +28,23 @@ namespace LanlaTix.Droid.Converters
             }
 
             // Levels not listed, such as None, keep a transparent tint.
-            var colorId = ResourcesCompat.GetColor(Resources, Android.Resource.Color.Transparent, null);
+            var color = ResourcesCompat.GetColor(Resources, Android.Resource.Color.Transparent, null);
             switch (value.Level)
             {
                 case DifficultyLevel.Beginner:
-                    colorId = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Beginner_Color, null);
+                    color = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Beginner_Color, null);
                     break;
                 case DifficultyLevel.Easy:
-                    colorId = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Easy_Color, null);
+                    color = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Easy_Color, null);
                     break;
                 case DifficultyLevel.Medium:
-                    colorId = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Medium_Color, null);
+                    color = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Medium_Color, null);
                     break;
                 case DifficultyLevel.Hard:
-                    colorId = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Hard_Color, null);
+                    color = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Hard_Color, null);
                     break;
                 case DifficultyLevel.Experienced:
-                    colorId = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Experienced_Color, null);
+                    color = ResourcesCompat.GetColor(Resources, Resource.Color.DifficultyLevel_Experienced_Color, null);
                     break;
             }
 
@@ -54,7 +54,7 @@ namespace LanlaTix.Droid.Converters
 
             var mode = PorterDuff.Mode.SrcIn;
             var wrappedDrawable = DrawableCompat.Wrap(drawable);
-            DrawableCompat.SetTint(wrappedDrawable, colorId);   //If you use tint color to colorize your bubble
+            DrawableCompat.SetTint(wrappedDrawable, color);   //If you use tint color to colorize your bubble
             DrawableCompat.SetTintMode(wrappedDrawable, mode);
 
             // The wrapper carries the tint, so it is the one returned.

@@ -13,7 +13,7 @@ namespace LanlaTix.Droid.Views.Dialogs
     {
         private Button _leftButton;
         private Button _rightButton;
-        private string _leftActionAction;
+        private string _leftActionText;
         private string _rightActionText;
 
         public AlertTwoChoiceDialog(Context context) : base(context)
@@ -36,7 +36,7 @@ namespace LanlaTix.Droid.Views.Dialogs
         {
             set
             {
-                _leftActionAction = value;
+                _leftActionText = value;
                 if (_leftButton == null)
                 {
                     return;
@@ -45,7 +45,7 @@ namespace LanlaTix.Droid.Views.Dialogs
             }
             get
             {
-                return _leftActionAction;
+                return _leftActionText;
             }
         }
 

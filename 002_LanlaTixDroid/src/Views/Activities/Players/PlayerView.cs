@@ -223,12 +223,12 @@ namespace LanlaTix.Droid.Views.Activities.Players
 
         private void PlayVideoWithSubtitle()
         {
-            var subtitle = CurrentVimeoFileAndSubtitle.VideoUrl;
-            var vimeoFile = CurrentVimeoFileAndSubtitle.SubtitleUrl;
+            var videoUrl = CurrentVimeoFileAndSubtitle.VideoUrl;
+            var subtitleUrl = CurrentVimeoFileAndSubtitle.SubtitleUrl;
 
             // Playback is fired without awaiting, so a failed load is not reported here; errors
             // surface through the player listener and its dialog.
-            Play(subtitle, vimeoFile).ConfigureAwait(false);
+            Play(videoUrl, subtitleUrl).ConfigureAwait(false);
         }
 
         public override async Task<bool> Play(string videoUrl, string subtitleUrl)
