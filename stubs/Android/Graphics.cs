@@ -218,6 +218,8 @@ namespace Android.Animation
     {
         private protected object[] Values;
 
+        public const int Infinite = -1;
+
         public int RepeatCount { get; set; }
 
         public ValueAnimatorRepeatMode RepeatMode { get; set; }
@@ -250,7 +252,7 @@ namespace Android.Animation
             AnimatedValue = Values[^1];
             OnUpdate();
             Update?.Invoke(this, new AnimatorUpdateEventArgs(this));
-            if (RepeatCount != -1)
+            if (RepeatCount != Infinite)
             {
                 IsRunning = false;
                 Notify(l => l.OnAnimationEnd(this));

@@ -89,9 +89,8 @@ namespace Lansario.FiftyShadesOf
       var colorStart = darker ? DEFAULT_GREY_BOLD : DEFAULT_GREY;
       var colorEnd = darker ? DARKER_GREY_BOLD : DARKER_GREY;
       _valueAnimator = ValueAnimator.OfInt(colorStart, colorEnd);
-      // -1 is ValueAnimator.INFINITE. With Reverse mode one full pulse takes 2 x 750 = 1500 ms,
-      // and it never ends on its own.
-      _valueAnimator.RepeatCount = -1;
+      // With Reverse mode one full pulse takes 2 x 750 = 1500 ms, and it never ends on its own.
+      _valueAnimator.RepeatCount = ValueAnimator.Infinite;
       _valueAnimator.SetDuration(DURATION);
       // Without ArgbEvaluator the packed ARGB ints would be interpolated as plain numbers, so
       // carries would spill between channels and show wrong colours.
@@ -156,7 +155,7 @@ namespace Lansario.FiftyShadesOf
     {
       // Keeps the same RGB with alpha 0, so only transparency animates, e.g. (120,190,190,190) to
       // (0,190,190,190).
-      var grayColor = (int)Color.Argb(0, Color.GetRedComponent(_grayColor), Color.GetGreenComponent(_grayColor), Color.GetBlueComponent(_grayColor));
+      var grayColor = Color.Argb(0, Color.GetRedComponent(_grayColor), Color.GetGreenComponent(_grayColor), Color.GetBlueComponent(_grayColor));
       // Replaces the pulse animator, so a later Cancel stops this fade instead.
       _valueAnimator = ValueAnimator.OfInt(_grayColor, grayColor);
       _valueAnimator.SetDuration(STOP_DURATION);
