@@ -45,18 +45,17 @@ namespace LanlaTix.Droid.Views
             // The result is cast to int, which truncates fractional pixels.
             int marginInPixels = (int)ConvertDpToPixel(13, base.Context);
 
-            int w = width;
             // Height is width times 9/16, rounded. For example, a width of 1080 gives a height of
             // 608.
-            int h = (int)Math.Round(width * (9.0f / 16.0f));
+            int height = (int)Math.Round(width * (9.0f / 16.0f));
 
-            SetMeasuredDimension(w, h);
+            SetMeasuredDimension(width, height);
 
             // New layout parameters are set only when the size changed, as setting them requests
             // another layout; they assume the parent is a LinearLayout.
-            if (LayoutParameters == null || LayoutParameters.Width != w || LayoutParameters.Height != h)
+            if (LayoutParameters == null || LayoutParameters.Width != width || LayoutParameters.Height != height)
             {
-                this.LayoutParameters = new LinearLayout.LayoutParams(w, h)
+                this.LayoutParameters = new LinearLayout.LayoutParams(width, height)
                 {
                     TopMargin = marginInPixels,
                     RightMargin = marginInPixels,
@@ -67,7 +66,7 @@ namespace LanlaTix.Droid.Views
 
             // The base measure runs last with the 16:9 size, so it keeps that size for the layout
             // and its children.
-            base.OnMeasure(MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.Exactly));
+            base.OnMeasure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
         }
 
         #endregion

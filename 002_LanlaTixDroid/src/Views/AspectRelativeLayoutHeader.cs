@@ -29,20 +29,19 @@ namespace LanlaTix.Droid.Views
         {
             int width = MeasureSpec.GetSize(widthMeasureSpec);
 
-            int w = width;
             // For example, a width of 720 gives a height of 405.
-            int h = (int)Math.Round(width * (9.0f / 16.0f));
+            int height = (int)Math.Round(width * (9.0f / 16.0f));
 
-            SetMeasuredDimension(w, h);
+            SetMeasuredDimension(width, height);
 
             // New parameters are set only when the size changed, as setting them requests another
             // layout; they assume the parent is a LinearLayout.
-            if (LayoutParameters == null || LayoutParameters.Width != w || LayoutParameters.Height != h)
+            if (LayoutParameters == null || LayoutParameters.Width != width || LayoutParameters.Height != height)
             {
-                this.LayoutParameters = new LinearLayout.LayoutParams(w, h);
+                this.LayoutParameters = new LinearLayout.LayoutParams(width, height);
             }
 
-            base.OnMeasure(MeasureSpec.MakeMeasureSpec(w, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(h, MeasureSpecMode.Exactly));
+            base.OnMeasure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
         }
         
     }
